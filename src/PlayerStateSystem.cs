@@ -200,6 +200,7 @@ public class PlayerStateSystem : MonoBehaviour
         OnStateChanged?.Invoke(currentState);
         UpdatePlayerVisual();
         PlaySwitchEffect();
+        if (AudioManager.Instance != null) AudioManager.Instance.PlaySwitchMaskSound();
         
         Debug.Log($"Player state changed to: {currentState}");
     }
