@@ -150,7 +150,7 @@ namespace UnityEngine
             foreach (Component component in gameObject.components) component.destroyed = true;
         }
 
-        static IEnumerable<Collider2D> Colliders() => Components<Collider2D>().Where(c => c.enabled);
+        internal static IEnumerable<Collider2D> Colliders() => Components<Collider2D>().Where(c => c.enabled);
 
         static void PhysicsStep(float dt)
         {

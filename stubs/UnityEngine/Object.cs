@@ -135,15 +135,7 @@ namespace UnityEngine
             var key = (GetType(), message);
             if (!messages.TryGetValue(key, out MethodInfo method))
                 messages[key] = method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                method?.Invoke(this, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                // As in Unity, an exception in a script is logged and the frame goes on.
-                Debug.LogError(e.InnerException);
-            }
+            method?.Invoke(this, args);
         }
     }
 

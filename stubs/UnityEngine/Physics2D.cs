@@ -11,7 +11,7 @@ namespace UnityEngine
 
         /// <summary>Touches, resting contact included, an enabled collider on an active object of a layer in the mask.</summary>
         public bool IsTouchingLayers(int layerMask) =>
-            Engine.Components<Collider2D>().Any(c => c != this && c.enabled && (layerMask & 1 << c.gameObject.layer) != 0 && c.bounds.Intersects(bounds));
+            Engine.Colliders().Any(c => c != this && (layerMask & 1 << c.gameObject.layer) != 0 && c.bounds.Intersects(bounds));
     }
 
     public class BoxCollider2D : Collider2D
