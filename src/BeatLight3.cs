@@ -72,9 +72,7 @@ public class BeatLight3 : MonoBehaviour
 
             // 重置预警状态
             warningTriggered = false;
-            // The step wraps on leftPattern's length only, so a longer rightPattern is never fully
-            // played and a shorter one throws in ExecuteBeat.
-            currentStep = (currentStep + 1) % leftPattern.Length; // 循环
+            currentStep = (currentStep + 1) % Mathf.Max(leftPattern.Length, rightPattern.Length); // 循环
         }
         
         // 3. 持续检测玩家是否在光束中（如果启用）
@@ -86,9 +84,8 @@ public class BeatLight3 : MonoBehaviour
 
     void ExecuteBeat()
     {
-        // Indexed without a bounds check, unlike the warning step above.
-        bool showLeft = leftPattern[currentStep];
-        bool showRight = rightPattern[currentStep];
+        bool showLeft = currentStep < leftPattern.Length && leftPattern[currentStep];
+        bool showRight = currentStep < rightPattern.Length && rightPattern[currentStep];
         isGreenActive = false;
         
         // 默认值

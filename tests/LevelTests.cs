@@ -73,6 +73,26 @@ public class LevelTests : Game
     }
 
     [Fact]
+    public void Level3_plays_each_pattern_to_its_own_end_when_their_lengths_differ()
+    {
+        Load("GameScene3");
+        BeatLight3 lights = Find<BeatLight3>();
+        lights.enableDeathCheck = false;
+        lights.leftPattern = new[] { false, false, true };
+        lights.rightPattern = new[] { false, true };
+        Run(2.3f);
+        Assert.True(lights.beamRed.activeSelf && !lights.beamBlue.activeSelf);
+
+        Load("GameScene3");
+        lights = Find<BeatLight3>();
+        lights.enableDeathCheck = false;
+        lights.leftPattern = new[] { false };
+        lights.rightPattern = new[] { false, true };
+        Run(1.55f);
+        Assert.True(lights.beamBlue.activeSelf);
+    }
+
+    [Fact]
     public void DeathZone_is_tinted_blue_and_entering_it_red_kills()
     {
         Load("GameScene2");

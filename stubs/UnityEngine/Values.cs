@@ -78,6 +78,7 @@ namespace UnityEngine
     {
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
         public static float Abs(float f) => Math.Abs(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     // Inspector attributes: they change nothing at run time.
